@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class FinishTrigger : MonoBehaviour {
+
+	const int LAYER_CAR = 8;
+
+	bool bFinished;
+
+	void Start() {
+		bFinished = false;
+	}
+
+	void OnTriggerEnter( Collider other ) {
+		// Only the first car entry counts. Later entries cannot complete the stage again.
+		if (!bFinished) {
+			if (other.gameObject.layer == LAYER_CAR) {
+				bFinished = true;
+				Transform tthing= transform.Find("/@Ui");
+				if (tthing != null) {
+					// StageComplete is broadcast to every object under the UI root, which includes
+					// GameClock.
+					tthing.BroadcastMessage("StageComplete",SendMessageOptions.DontRequireReceiver);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour; attaching it changes nothing.
+/// </summary>
+public class HideOnOldHardware : MonoBehaviour
+{
+	// Use this for initialization
+	void Start ()
+	{
+	}
+}

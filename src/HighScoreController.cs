@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; attaching it changes nothing.
+/// </summary>
+public class HighScoreController : MonoBehaviour 
+{
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PropView : MonoBehaviour
+{
+	public PropView()
+	{
+		
+	}
+}

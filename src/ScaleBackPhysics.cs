@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ScaleBackPhysics : MonoBehaviour
+{
+	void Update () {
+	}
+	
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class TrackButtonName : MonoBehaviour
+{
+
+	void ShowTrackName()
+	{
+		PackedSprite sprite = GetComponent<PackedSprite>();
+		if ( (bool) sprite )
+		{
+			sprite.Hide(false);
+		}
+	}
+	
+	void HideTrackName()
+	{
+		PackedSprite sprite = GetComponent<PackedSprite>();
+		if ( (bool) sprite )
+		{
+			sprite.Hide(true);
+		}
+	}
+}
