@@ -9,6 +9,7 @@ public class AchievementMgr : MonoBehaviour {
 		int i = PlayerPrefs.GetInt(s, 0);
 		if (i == 0) {
 		    PlayerPrefs.SetInt(s, 1);
+		    notification.Notify(s);
 		}
 	}
 

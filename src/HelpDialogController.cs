@@ -91,9 +91,10 @@ public class HelpDialogController : MonoBehaviour
 		showingtip = 0;
 		stateHelp = STATE_GREETING;
 
-		// After the first finish the greeting plays "Back" instead of "Hello" for the rest of this
-		// session; the AlreadyHelped pref is read here but never written.
+		// After the first finish the greeting plays "Back" instead of "Hello", in this session and
+		// the next ones.
 		bAlreadyHelped = true;
+		PlayerPrefs.SetInt("AlreadyHelped", 1);
 
 		UpdateSprites();
 	}

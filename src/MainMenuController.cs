@@ -112,6 +112,7 @@ public class MainMenuController : MonoBehaviour
 	
 	void Awake()
 	{
+		GameOptions.Init();
 		trackIsLocked = new bool[TRACKCOUNT];
 
 		states = new Transform[STATE_COUNT];

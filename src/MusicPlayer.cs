@@ -40,7 +40,7 @@ public class MusicPlayer : MonoBehaviour
         // ever plays at a time.
         if ( ! playing )
         {
-            StartCoroutine(PlayMusic(0));
+            StartCoroutine(PlayMusic(i));
         }
     }
 
