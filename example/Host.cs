@@ -110,7 +110,12 @@ public static class Host
 		Engine.Frame(FrameTime);
 	}
 
-	static GameObject Truck() { return Engine.Objects.First(go => go.layer == 8); }
+	static GameObject Truck()
+	{
+		GameObject truck = Engine.Objects.FirstOrDefault(go => go.layer == 8);
+		if (truck == null) throw new ArgumentException("there is no truck here");
+		return truck;
+	}
 
 	public static void Enter(string trigger)
 	{
@@ -150,6 +155,7 @@ public static class Host
 	public static void Snap(string wheel)
 	{
 		ConfigurableJoint joint = One(wheel).GetComponent<ConfigurableJoint>();
+		if (!joint) throw new ArgumentException(wheel + " has no joint");
 		joint.transform.SendMessage("OnJointBreak", joint.breakForce, SendMessageOptions.DontRequireReceiver);
 		UnityEngine.Object.Destroy(joint);
 	}

@@ -50,11 +50,7 @@ namespace UnityEngine
 		{
 			hit = new RaycastHit();
 			float d;
-			if (!bounds.IntersectRay(ray, out d) || d > distance) return false;
-			hit.point = ray.GetPoint(d);
-			hit.distance = d;
-			hit.collider = this;
-			return true;
+			return bounds.IntersectRay(ray, out d) && d <= distance;
 		}
 	}
 

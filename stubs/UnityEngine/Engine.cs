@@ -20,7 +20,7 @@ namespace UnityEngine
 		static bool inFrame;
 		static double physicsTime;
 
-		public static int frameCount;
+		internal static int frameCount;
 		/// <summary>Called after each physics step, for the host's own physics events.</summary>
 		public static event Action PhysicsStep;
 		public static IReadOnlyList<GameObject> Objects { get { return objects; } }
@@ -39,6 +39,7 @@ namespace UnityEngine
 			Input.deviceOrientation = DeviceOrientation.Unknown;
 			AudioListener.volume = 1;
 			Application.hasQuit = false;
+			iPhoneSettings.screenOrientation = iPhoneScreenOrientation.Unknown;
 			physicsTime = 0;
 		}
 

@@ -135,7 +135,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public bool isDone { get { return fetch.IsCompleted; } }
 		public string text { get { return Finish() && fetch.IsCompletedSuccessfully ? fetch.Result : ""; } }
 	}
 
