@@ -17,7 +17,7 @@ public class TrackButtonScore : MonoBehaviour
 
 		// Stored as an integer in hundredths, e.g. 12345 shows as 123.45 seconds; an unset score
 		// reads as 0.
-		cd.SetTime( value * 0.01f );
+		cd.SetTime( (value + 0.5f) * 0.01f );
         cd.ShowTime();
 		
 		// The name and the score take the same slot on the button, so showing one hides the other.
