@@ -109,8 +109,8 @@ public class JobTests : Run
 	[Fact]
 	public void J06_TrackButtonsShowLocksAndStoredScores()
 	{
-		Start("MainMenu", "PlayMode", 1, "cont", 1, "ValueScore0", 8347);
-		Assert.True(Seen("Track1/Score 01:23.47"));
+		Start("MainMenu", "PlayMode", 1, "cont", 1, "ValueScore0", 530);
+		Assert.True(Seen("Track1/Score 00:05.30"));
 		Assert.False(Seen("Track1/Name"));
 		Assert.True(Seen("Track2/Name"));
 		Assert.True(Seen("Track2/Lock"));
