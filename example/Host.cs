@@ -101,6 +101,15 @@ public static class Host
 		Finger(at, TouchPhase.Ended);
 	}
 
+	/// <summary>A finger down at x1, y1, moved in steps to x2, y2 over the seconds, and lifted there.</summary>
+	public static void Drag(float x1, float y1, float x2, float y2, float seconds)
+	{
+		int steps = Math.Max((int)Math.Round(seconds / FrameTime) - 1, 1);
+		for (int i = 0; i <= steps; i++)
+			Finger(new Vector2((x1 + (x2 - x1) * i / steps) * Screen.width, (y1 + (y2 - y1) * i / steps) * Screen.height),
+				i == 0 ? TouchPhase.Began : i == steps ? TouchPhase.Ended : TouchPhase.Moved);
+	}
+
 	public static void Tilt(float y) { Input.acceleration = new Vector3(Input.acceleration.x, y, Input.acceleration.z); }
 	public static void Orient(string side) { Input.deviceOrientation = (DeviceOrientation)Enum.Parse(typeof(DeviceOrientation), side, true); }
 
@@ -154,8 +163,8 @@ public static class Host
 
 	public static void Snap(string wheel)
 	{
-		ConfigurableJoint joint = One(wheel).GetComponent<ConfigurableJoint>();
-		if (!joint) throw new ArgumentException(wheel + " has no joint");
+		ConfigurableJoint joint = One(wheel).GetComponents<ConfigurableJoint>().FirstOrDefault(j => !float.IsInfinity(j.breakForce));
+		if (!joint) throw new ArgumentException(wheel + " has no joint that can break");
 		joint.transform.SendMessage("OnJointBreak", joint.breakForce, SendMessageOptions.DontRequireReceiver);
 		UnityEngine.Object.Destroy(joint);
 	}
@@ -257,32 +266,33 @@ public static class Host
 		return string.Join("\n", PlayerPrefs.Text().Split('\n').Where(l => l != "").Select(l => l.Split('\t')).Select(f => f[1] + " = " + f[2]));
 	}
 
-	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
 	/// <summary>Carries out one typed command; returns what it says, or null.</summary>
 	public static string Command(string line)
 	{
-		string[] a = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-		if (a.Length == 0) return null;
-		switch (a[0])
+		string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return null;
+		switch (words[0])
 		{
-			case "wait": Wait(F(a[1])); break;
-			case "tap": return Tap(a[1]) ? null : a[1] + " is not on screen";
-			case "hold": Hold(F(a[1]), F(a[2]), F(a[3])); break;
-			case "tilt": Tilt(F(a[1])); break;
-			case "orient": Orient(a[1]); break;
-			case "key": Key(a[1]); break;
-			case "enter": Enter(a[1]); break;
-			case "land": Land(a[1], F(a[2])); break;
-			case "lift": Lift(a[1]); break;
-			case "snap": Snap(a[1]); break;
-			case "move": Move(a[1], F(a[2]), F(a[3]), F(a[4])); break;
-			case "turn": Turn(a[1], F(a[2]), F(a[3]), F(a[4])); break;
+			case "wait": Wait(Number(words[1])); break;
+			case "tap": return Tap(words[1]) ? null : words[1] + " is not on screen";
+			case "hold": Hold(Number(words[1]), Number(words[2]), Number(words[3])); break;
+			case "drag": Drag(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4]), Number(words[5])); break;
+			case "tilt": Tilt(Number(words[1])); break;
+			case "orient": Orient(words[1]); break;
+			case "key": Key(words[1]); break;
+			case "enter": Enter(words[1]); break;
+			case "land": Land(words[1], Number(words[2])); break;
+			case "lift": Lift(words[1]); break;
+			case "snap": Snap(words[1]); break;
+			case "move": Move(words[1], Number(words[2]), Number(words[3]), Number(words[4])); break;
+			case "turn": Turn(words[1], Number(words[2]), Number(words[3]), Number(words[4])); break;
 			case "pause": Pause(); break;
 			case "show": return Show();
-			case "look": return Look(a[1]);
+			case "look": return Look(words[1]);
 			case "prefs": return Prefs();
-			default: return "unknown command: " + a[0];
+			default: return "unknown command: " + words[0];
 		}
 		return null;
 	}

@@ -180,9 +180,15 @@ namespace UnityEngine
 			get { return parentTransform; }
 			set
 			{
+				Vector3 worldPosition = position, worldScale = lossyScale;
+				Quaternion worldRotation = rotation;
 				if (!ReferenceEquals(parentTransform, null)) parentTransform.children.Remove(this);
 				parentTransform = value;
 				if (!ReferenceEquals(value, null)) value.children.Add(this);
+				// The world place stays; the local values are worked out anew under the new parent.
+				localRotation = IsRoot ? worldRotation : Quaternion.Inverse(value.rotation) * worldRotation;
+				localScale = IsRoot ? worldScale : Divide(worldScale, value.lossyScale);
+				position = worldPosition;
 			}
 		}
 
@@ -200,12 +206,8 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
-		public Vector3 InverseTransformPoint(Vector3 p)
-		{
-			Vector3 s = lossyScale;
-			Vector3 l = Quaternion.Inverse(rotation) * (p - position);
-			return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z);
-		}
+		public Vector3 InverseTransformPoint(Vector3 p) { return Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale); }
+		static Vector3 Divide(Vector3 a, Vector3 b) { return new Vector3(a.x / b.x, a.y / b.y, a.z / b.z); }
 
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
