@@ -48,7 +48,19 @@ public class JobTests : Run
 	[Fact]
 	public void J02_RefusingGenuineCheckQuits()
 	{
-		Start("Loader");
+		TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+		closed.Start();
+		int port = ((IPEndPoint)closed.LocalEndpoint).Port;
+		closed.Stop();
+		Environment.SetEnvironmentVariable("LOADER_URL", "http://localhost:" + port + "/st.txt");
+		try
+		{
+			Start("Loader");
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("LOADER_URL", null);
+		}
 		Assert.True(Application.hasQuit);
 	}
 
@@ -257,6 +269,7 @@ public class JobTests : Run
 		Assert.StartsWith("Crash", oneShots.lastOneShot.name);
 		Transform proxy = Host.One("wheelRF").transform.parent;
 		Assert.Equal("Proxy", proxy.name);
+		Assert.Equal(Host.One("SuspensionRF").transform.position, Host.One("wheelRF").transform.position);
 		Assert.Same(proxy.rigidbody, Get<ConfigurableJoint>("wheelRF").connectedBody);
 		Assert.Same(Get<Rigidbody>("SuspensionRF"), proxy.GetComponent<FixedJoint>().connectedBody);
 		Host.Move("wheelLF", 3, 1, 2);

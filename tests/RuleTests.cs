@@ -134,7 +134,7 @@ public class RuleTests : Run
 		Host.Tilt(0.55f);
 		Host.Wait(Host.FrameTime);
 		truck.torque = Vector3.zero;
-		while (truck.torque.y == 0) Engine.Frame(Host.FrameTime);
+		for (int frame = 0; frame < 3 && truck.torque.y == 0; frame++) Engine.Frame(Host.FrameTime);
 		Assert.Equal(800 * Mathf.Pow(0.5f, 2.75f), truck.torque.y, 2);
 	}
 
