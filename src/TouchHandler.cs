@@ -35,7 +35,7 @@ public class TouchHandler : MonoBehaviour
 		GameInput.Register(this, layerId);
 	}
 	
-	public virtual void OnDestroyed()
+	public virtual void OnDestroy()
 	{
 		GameInput.Unregister(this, layerId);
 	}
@@ -60,7 +60,7 @@ public class TouchHandler : MonoBehaviour
 		else
 		{
 			OnDisableWasCalled = true;
-			OnDestroyed();
+			OnDestroy();
 		}
 	}
 	

@@ -217,6 +217,9 @@ public class JobTests : Run
 		Assert.True(Seen("Main/Play"));
 		Tap("Main/Play");
 		Assert.True(Seen("LocSelect/Loc1"));
+		UnityEngine.Object.Destroy(Host.One("Loc1Scores/Skip"));
+		Tap("LocSelect/Loc1");
+		Assert.True(Seen("EventSelect/Track1"));
 	}
 
 	[Fact]

@@ -128,6 +128,7 @@ namespace UnityEngine
 			if (!ReferenceEquals(mb, null))
 			{
 				if (mb.awoken && mb.enabled && mb.gameObject.active) Call(mb, "OnDisable");
+				if (mb.awoken) Call(mb, "OnDestroy");
 				StopCoroutines(mb, null);
 				behaviours.Remove(mb);
 			}
