@@ -10,7 +10,8 @@ public class DarknessTrigger : MonoBehaviour {
 	void OnTriggerEnter(Collider other) {
 		// The overlay is looked up again on each entry. If it is missing, the trigger does
 		// nothing.
-		darkObject = transform.Find("/@Ui/Darkness").GetComponent<Darkness>();
+		Transform t = transform.Find("/@Ui/Darkness");
+		darkObject = (t != null) ? t.GetComponent<Darkness>() : null;
 		if (darkObject == null) {
 			return;
 		}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shifts a background by the distance its object has moved on x, scaled by bkgdDistance over
+/// Shifts a background by the distance its parent has moved on x, scaled by bkgdDistance over
 /// worldDistance.
 /// </summary>
 public class ParallaxBkgd : MonoBehaviour 
@@ -15,9 +15,9 @@ public class ParallaxBkgd : MonoBehaviour
 	void Start () 
 	{
 		originalOffset = transform.localPosition;
-		// localPosition and world x are both recorded here, so the first Update leaves the
-		// position as it was.
-		originalX = transform.position.x;
+		// localPosition and the parent's world x are both recorded here, so the first Update leaves
+		// the position as it was.
+		originalX = transform.parent.position.x;
 	}
 	
 	// Update is called once per frame
@@ -25,7 +25,7 @@ public class ParallaxBkgd : MonoBehaviour
 	{
 		// For example, moving 50 with worldDistance 100 and bkgdDistance 20 shifts the local x by
 		// 10. A worldDistance of 0 divides by zero.
-		float fRatio = (transform.position.x - originalX) / worldDistance;
+		float fRatio = (transform.parent.position.x - originalX) / worldDistance;
 		
 		Vector3 v = originalOffset;
 		v.x += fRatio * bkgdDistance;

@@ -7,6 +7,6 @@ public class UiCamera : MonoBehaviour
 	public void Awake ()
 	{
 		// With half the screen height as the size, one world unit is one pixel.
-		camera.orthographicSize = Screen.height/2;
+		camera.orthographicSize = Screen.height/2f;
 	}
 }
