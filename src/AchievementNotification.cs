@@ -97,7 +97,7 @@ public class AchievementNotification : MonoBehaviour {
 
 	void Start() {
 		yShown = transform.position.y;
-		PackedSprite ps = GetComponent<PackedSprite>() as PackedSprite;
+		PackedSprite ps = GetComponent<PackedSprite>();
 		// The hidden position is two sprite heights above the shown position, which requires a
 		// PackedSprite on this object.
 		yHidden = yShown + ps.height*2;

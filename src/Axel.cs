@@ -15,12 +15,12 @@ public class Axel : MonoBehaviour {
 		
 		DriveTrain myDriveTrain;
 		// Both wheels register this axle so that a wheel breaking off can hide the line.
-		myDriveTrain = wheels[0].GetComponent<DriveTrain>() as DriveTrain;
+		myDriveTrain = wheels[0].GetComponent<DriveTrain>();
 		if (myDriveTrain ) {
 			myDriveTrain.theAxel = this;
 		}
 		
-		myDriveTrain = wheels[1].GetComponent<DriveTrain>() as DriveTrain;
+		myDriveTrain = wheels[1].GetComponent<DriveTrain>();
 		if (myDriveTrain ) {
 			myDriveTrain.theAxel = this;
 		}

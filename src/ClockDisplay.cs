@@ -50,12 +50,12 @@ public class ClockDisplay : MonoBehaviour {
 	
 	public void ShowTime() {
 		// Shows or hides the whole clock by toggling the shared sprite renderer.
-		SpriteManager sm = GetComponent<SpriteManager>() as SpriteManager;
+		SpriteManager sm = GetComponent<SpriteManager>();
 		sm.renderer.enabled = true;
 	}
 	
 	public void HideTime() {
-		SpriteManager sm = GetComponent<SpriteManager>() as SpriteManager;
+		SpriteManager sm = GetComponent<SpriteManager>();
 		sm.renderer.enabled = false;
 	}
 }

@@ -7,7 +7,7 @@ public class Suspension : MonoBehaviour
 
     void Awake()
     {
-        cj = (ConfigurableJoint) GetComponent<ConfigurableJoint>();
+        cj = GetComponent<ConfigurableJoint>();
         cj.targetPosition = new Vector3(0, 0.06f, 0);
         JointDrive jd = cj.yDrive;
         // Dividing by the solver iteration count keeps the effective stiffness roughly steady when
@@ -43,7 +43,7 @@ public class Suspension : MonoBehaviour
 		FixedJoint fj = go.AddComponent<FixedJoint>();
 		fj.connectedBody = transform.rigidbody;
 		
-		ConfigurableJoint wj = (ConfigurableJoint) trans.GetComponent<ConfigurableJoint>();
+		ConfigurableJoint wj = trans.GetComponent<ConfigurableJoint>();
 		wj.connectedBody = go.rigidbody;
 		
 		// Reparenting happens after the joints are linked, so the hierarchy follows the new

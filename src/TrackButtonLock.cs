@@ -7,9 +7,9 @@ public class TrackButtonLock : MonoBehaviour
 	void UnlockTrack()
 	{
 		PackedSprite sprite = GetComponent<PackedSprite>();
-		// The bool cast goes through Unity's object test, so a missing or destroyed sprite is
+		// The if uses Unity's object test, so a missing or destroyed sprite is
 		// skipped.
-		if ( (bool) sprite )
+		if ( sprite )
 		{
 			// Here the sprite is the lock overlay, so unlocking hides it.
 			sprite.Hide(true);
@@ -19,7 +19,7 @@ public class TrackButtonLock : MonoBehaviour
 	void LockTrack()
 	{
 		PackedSprite sprite = GetComponent<PackedSprite>();
-		if ( (bool) sprite )
+		if ( sprite )
 		{
 			sprite.Hide(false);
 		}

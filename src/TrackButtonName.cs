@@ -6,7 +6,7 @@ public class TrackButtonName : MonoBehaviour
 	void ShowTrackName()
 	{
 		PackedSprite sprite = GetComponent<PackedSprite>();
-		if ( (bool) sprite )
+		if ( sprite )
 		{
 			sprite.Hide(false);
 		}
@@ -15,7 +15,7 @@ public class TrackButtonName : MonoBehaviour
 	void HideTrackName()
 	{
 		PackedSprite sprite = GetComponent<PackedSprite>();
-		if ( (bool) sprite )
+		if ( sprite )
 		{
 			sprite.Hide(true);
 		}
