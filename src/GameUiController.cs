@@ -70,7 +70,7 @@ public class GameUiController : MonoBehaviour
 	IEnumerator StageCompleteSequence()
 	{
 		// hide the buttons now that we are done.
-		Transform t = base.transform.Find("/@Ui/StageComplete");
+		Transform t = transform.Find("/@Ui/StageComplete");
 		if ( t != null )
 		{
 			PackedSprite ps = t.GetComponent<PackedSprite>();
@@ -203,7 +203,7 @@ public class GameUiController : MonoBehaviour
 	private void ShowHelp()
 	{
 		PlayerPrefs.SetInt("showInGameHelp", 1);
-		Transform t = base.transform.Find("/@Ui");
+		Transform t = transform.Find("/@Ui");
 		if ( t != null )
 		{
 			t.BroadcastMessage("ShowTheHelp", SendMessageOptions.DontRequireReceiver);
@@ -212,7 +212,7 @@ public class GameUiController : MonoBehaviour
 	
 	private void Pause()
 	{
-		Transform t = base.transform.Find("/@Ui");
+		Transform t = transform.Find("/@Ui");
 		if ( t != null )
 		{
 			t.BroadcastMessage("ShowPauseMenu", SendMessageOptions.DontRequireReceiver);
@@ -236,7 +236,7 @@ public class GameUiController : MonoBehaviour
 	private void Continue()
 	{
 		// if we are paused, restore all values..
-		Transform t = base.transform.Find("/@Ui");
+		Transform t = transform.Find("/@Ui");
 		if ( t != null )
 		{
 			t.BroadcastMessage("HidePauseMenu", SendMessageOptions.DontRequireReceiver);
