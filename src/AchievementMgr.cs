@@ -6,8 +6,7 @@ public class AchievementMgr : MonoBehaviour {
 
 	public void Achieve(string s) {
 		// Unlocks only once: a key already set to a non-zero value is never rewritten.
-		int i = PlayerPrefs.GetInt(s, 0);
-		if (i == 0) {
+		if (PlayerPrefs.GetInt(s, 0) == 0) {
 		    PlayerPrefs.SetInt(s, 1);
 		    notification.Notify(s);
 		}
@@ -29,8 +28,7 @@ public class AchievementMgr : MonoBehaviour {
 			// Track index 9 also counts full completions in "dr.cc", and the 1st, 10th, 20th and
 			// 40th finishes unlock their tiered achievements.
 			if (track == 9) {
-				int count = 0;
-				count = PlayerPrefs.GetInt("dr.cc");
+				int count = PlayerPrefs.GetInt("dr.cc");
 				count++;
 			    PlayerPrefs.SetInt("dr.cc", count);
 				if (count == 1) {

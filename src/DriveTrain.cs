@@ -211,14 +211,12 @@ public class DriveTrain : MonoBehaviour {
 			return;
 		}
 
-		float target = targetGas;
-		
 		if (targetGas > nowGas) {
 			bBrake = false;
 			Drive(true);
 			// Throttle rises toward its target at a rate of 1 per second and releases at a rate of
 			// 4 per second.
-			nowGas = nowGas + (target - nowGas) * Mathf.Clamp01(1 * Time.deltaTime);
+			nowGas = nowGas + (targetGas - nowGas) * Mathf.Clamp01(1 * Time.deltaTime);
 			targetSpeed = nowGas * MAXSPEED * topSpeed;
 			cj.targetAngularVelocity = targetSpeed;
 		} else {
@@ -233,7 +231,7 @@ public class DriveTrain : MonoBehaviour {
 			} else {
 				Drive(false);
 				bBrake = false;
-				nowGas = nowGas + (target - nowGas) * Mathf.Clamp01(4 * Time.deltaTime);
+				nowGas = nowGas + (targetGas - nowGas) * Mathf.Clamp01(4 * Time.deltaTime);
 				targetSpeed = nowGas * MAXSPEED * topSpeed;
 				cj.targetAngularVelocity = targetSpeed;
 			}

@@ -25,8 +25,7 @@ public class GameUiController : MonoBehaviour
 			am.Achieve("Main.ResetSwitchManiac");
 		}
 		
-		int ab = PlayerPrefs.GetInt("abyss", 0);
-		if ( ab == 1 )
+		if ( PlayerPrefs.GetInt("abyss", 0) == 1 )
 		{
 			am.Achieve("Main.Abysmal");
 			// The flag is deleted once reported, so it reports once per time it is set.

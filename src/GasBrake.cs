@@ -29,7 +29,7 @@ public class GasBrake : MonoBehaviour
 					{
 						// Gas grows toward the bottom of the screen: y=0 gives 1.0 and y at half
 						// the height gives 0.5. With several right touches, the last one wins.
-						gc.SetGas(1.0f-t.position.y * 1/Screen.height);
+						gc.SetGas(1.0f-t.position.y / Screen.height);
 					}
 					else if ( t.position.x < Screen.width * 0.4f )
 					{

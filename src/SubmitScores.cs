@@ -29,7 +29,7 @@ public class SubmitScores : MonoBehaviour
 	
 	void DoHide()
 	{
-		transform.localPosition = hiddenPosition;;
+		transform.localPosition = hiddenPosition;
 	}
 	
 	/// <summary>
