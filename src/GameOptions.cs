@@ -15,10 +15,10 @@ public class GameOptions : MonoBehaviour
 		if ( !inited )
 		{
 			// Any stored value other than 0 counts as on; a missing key defaults to on.
-			vibration = (PlayerPrefs.GetInt("Vibration", 1) == 0) ? false : true;
-			sounds = (PlayerPrefs.GetInt("Sounds", 1) == 0) ? false : true;
-			music = (PlayerPrefs.GetInt("Music", 1) == 0) ? false : true;
-			online = (PlayerPrefs.GetInt("online", 1) == 0) ? false : true;
+			vibration = PlayerPrefs.GetInt("Vibration", 1) != 0;
+			sounds = PlayerPrefs.GetInt("Sounds", 1) != 0;
+			music = PlayerPrefs.GetInt("Music", 1) != 0;
+			online = PlayerPrefs.GetInt("online", 1) != 0;
 			inited = true;
 		}
 	}
@@ -28,22 +28,22 @@ public class GameOptions : MonoBehaviour
 		if ( s == "sounds" )
 		{
 			PlayerPrefs.SetInt("Sounds", i);
-			sounds = (i == 0) ? false : true;
+			sounds = i != 0;
 		}
 		else if ( s == "vibration" )
 		{
 			PlayerPrefs.SetInt("Vibration", i);
-			vibration = (i == 0) ? false : true;
+			vibration = i != 0;
 		}
 		else if ( s == "music" )
 		{
 			PlayerPrefs.SetInt("Music", i);
-			music = (i == 0) ? false : true;
+			music = i != 0;
 		}
 		else if ( s == "online" )
 		{
 			PlayerPrefs.SetInt("online", i);
-			online = (i == 0) ? false : true;
+			online = i != 0;
 		}
 		else if ( s == "HsStage" )
 		{
