@@ -24,16 +24,16 @@ public class CarCam : MonoBehaviour {
 	float GetZoomForSpeed(float fSpeed) {
 		// Zoom starts past speed 10 and reaches full at speed 60. At speed 35 the factor is 1 -
 		// 0.5 = 0.5, giving 0.875 on wide screens and 0.8 on others.
-		float fZoom1 = (fSpeed - 10) * 0.02f;
-		fZoom1 = (fZoom1 < 0)?0:fZoom1;
-		fZoom1 = (fZoom1 > 1)?1:fZoom1;
-		fZoom1 = 1 - fZoom1;
+		float fZoom = (fSpeed - 10) * 0.02f;
+		fZoom = (fZoom < 0)?0:fZoom;
+		fZoom = (fZoom > 1)?1:fZoom;
+		fZoom = 1 - fZoom;
 		if (Screen.width >= 1024) {
-			fZoom1 = 1 - (fZoom1)*0.25f;
+			fZoom = 1 - (fZoom)*0.25f;
 		} else {
-			fZoom1 = 1 - (fZoom1)*0.4f;
+			fZoom = 1 - (fZoom)*0.4f;
 		}
-		return fZoom1;
+		return fZoom;
 	}
 	
 	void Update() {
@@ -51,9 +51,9 @@ public class CarCam : MonoBehaviour {
 		float fSpeed = 15;
 		// Moves speedZoomNow toward the target zoom at up to 15 per second. The clamp stops it
 		// from overshooting on long frames.
-		float fX1 = (fZoom - speedZoomNow)*Mathf.Clamp01(fSpeed*Time.deltaTime);
+		float fZoomStep = (fZoom - speedZoomNow)*Mathf.Clamp01(fSpeed*Time.deltaTime);
 		
-		speedZoomNow += fX1;
+		speedZoomNow += fZoomStep;
 
 		transform.position = (originalOffset * speedZoomNow) + target.position + v;
 	}

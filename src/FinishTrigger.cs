@@ -15,11 +15,11 @@ public class FinishTrigger : MonoBehaviour {
 		if (!bFinished) {
 			if (other.gameObject.layer == LAYER_CAR) {
 				bFinished = true;
-				Transform tthing= transform.Find("/@Ui");
-				if (tthing != null) {
+				Transform ui = transform.Find("/@Ui");
+				if (ui != null) {
 					// StageComplete is broadcast to every object under the UI root, which includes
 					// GameClock.
-					tthing.BroadcastMessage("StageComplete",SendMessageOptions.DontRequireReceiver);
+					ui.BroadcastMessage("StageComplete",SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		}

@@ -97,7 +97,7 @@ public class GameInput : MonoBehaviour
 			}
 			
 			int i = 0;
-			int tha = -1;
+			int handler = -1;
 			// Layers are tried in index order, so the pause menu beats game buttons, which beat
 			// the game layer; within a layer the most recently registered handler is asked first.
 			for ( i = 0; i < COUNT_LAYERS; i++ )
@@ -109,7 +109,7 @@ public class GameInput : MonoBehaviour
 					if ( th.TouchBegan( t.position ) == TouchHandler.RESULT_HANDLED )
 					{
 						exitFor = true;
-						tha = th.touchHandlerId;
+						handler = th.touchHandlerId;
 						break;
 					}
 				}
@@ -118,10 +118,10 @@ public class GameInput : MonoBehaviour
 					break;
 				}
 			}
-			// When no handler accepts the touch, i ends at COUNT_LAYERS and tha stays -1, so later
+			// When no handler accepts the touch, i ends at COUNT_LAYERS and handler stays -1, so later
 			// phases of this finger skip dispatch through the layer < COUNT_LAYERS check.
 			mapTouchToLayer.Add( t.fingerId, i );
-			mapTouchToHandler.Add( t.fingerId, tha );
+			mapTouchToHandler.Add( t.fingerId, handler );
 			return;
 		}
 

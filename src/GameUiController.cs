@@ -13,14 +13,14 @@ public class GameUiController : MonoBehaviour
 	{
 		// The reset count is written by RestartTrack and zeroed when the main menu starts, so it
 		// counts retries since leaving the menu.
-		int re = PlayerPrefs.GetInt("resets", 0);
-		if ( re > 10)
+		int resets = PlayerPrefs.GetInt("resets", 0);
+		if ( resets > 10)
 		{
 			am.Achieve("Main.ResetSwitchAddict");
 		}
 		
 		// Both checks run, so a count above 25 reports the first achievement as well.
-		if ( re > 25)
+		if ( resets > 25)
 		{
 			am.Achieve("Main.ResetSwitchManiac");
 		}

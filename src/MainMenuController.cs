@@ -305,12 +305,12 @@ public class MainMenuController : MonoBehaviour
 			}
 			
 			// hide or show scores
-			bool practiceMode = (PlayerPrefs.GetInt("PlayMode", PLAYMODE_PRACTICE) == PLAYMODE_PLAY);
+			bool playMode = (PlayerPrefs.GetInt("PlayMode", PLAYMODE_PRACTICE) == PLAYMODE_PLAY);
 			for ( int i = 0; i < TRACKCOUNT; i++ )
 			{
 				int score = PlayerPrefs.GetInt("ValueScore" + i, -1);
 				// A score is shown only in play mode, on an unlocked track, with a stored score.
-				if ( practiceMode && !trackIsLocked[i] && score > -1)
+				if ( playMode && !trackIsLocked[i] && score > -1)
 				{
 					tStateEventSelect.BroadcastMessage("ShowTrackScore", i, SendMessageOptions.DontRequireReceiver);
 				}
@@ -326,12 +326,12 @@ public class MainMenuController : MonoBehaviour
 	
 	private void HighlightNextEvent()
 	{
-		bool practiceMode = (PlayerPrefs.GetInt("PlayMode", PLAYMODE_PRACTICE) == PLAYMODE_PLAY);
-		if ( practiceMode )
+		bool playMode = (PlayerPrefs.GetInt("PlayMode", PLAYMODE_PRACTICE) == PLAYMODE_PLAY);
+		if ( playMode )
 		{
-			int nLocked = GetNextEvent();
+			int nextEvent = GetNextEvent();
 			// Sends a lock message for the next event; the receivers handle this as the highlight.
-			tStateEventSelect.BroadcastMessage("LockTrackById", nLocked, SendMessageOptions.DontRequireReceiver);
+			tStateEventSelect.BroadcastMessage("LockTrackById", nextEvent, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
